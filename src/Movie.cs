@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Data.DLinq;
 using System.Query;
+using INotifyPropertyChanging = System.Data.DLinq.INotifyPropertyChanging;
 
 namespace LINQRelations
 {

@@ -1,0 +1,34 @@
+using System;
+using System.Data.DLinq;
+
+namespace LINQRelations
+{
+	[Table(Name="MovieCategory")]
+	public class MovieCategory
+	{
+		private int _MovieID;
+		private int _CategoryID;
+		private Movie _Movie;
+
+		[Column(Storage="_MovieID", DBType="Int NOT NULL", Id=true)]
+		public int MovieID
+		{
+			get { return this._MovieID; }
+			set { this._MovieID = value; }
+		}
+
+		[Column(Storage="_CategoryID", DBType="Int NOT NULL", Id=true)]
+		public int CategoryID
+		{
+			get { return this._CategoryID; }
+			set { this._CategoryID = value; }
+		}
+
+		[Association(Name="FK_MovieCategory_Movie", Storage="_Movie")]
+		public Movie Movie
+		{
+			get { return this._Movie; }
+			set { this._Movie = value; }
+		}
+	}
+}

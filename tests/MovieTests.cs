@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using LINQRelations;
+using Xunit;
+
+public class MovieTests
+{
+	[Fact]
+	public void ChangeNoticesFireAroundARealChangeOnly()
+	{
+		Program.DataContext = new MovieDataContext();
+		Movie movie = new Movie();
+		movie.Title = "Old";
+		List<string> seen = new List<string>();
+		movie.PropertyChanging += (sender, e) => seen.Add("changing " + e.PropertyName + " " + movie.Title);
+		movie.PropertyChanged += (sender, e) => seen.Add("changed " + e.PropertyName + " " + movie.Title);
+		movie.Title = "New";
+		movie.Title = "New";
+		movie.Length = null;
+		movie.Length = 90;
+		Assert.Equal(new string[] { "changing Title Old", "changed Title New", "changing Length New", "changed Length New" }, seen);
+	}
+
+	[Fact]
+	public void SubmitChangesStoresQueuedMoviesWithTheirIdentities()
+	{
+		Program.DataContext = new MovieDataContext();
+		Movie first = new Movie();
+		Movie second = new Movie();
+		Program.DataContext.Movies.Add(first);
+		Program.DataContext.Movies.Add(second);
+		Assert.Equal(0, first.MovieID);
+		Assert.Empty(Program.DataContext.Movies);
+		Program.DataContext.SubmitChanges();
+		Assert.Equal(new Movie[] { first, second }, Program.DataContext.Movies);
+		Assert.Equal(new int[] { 1, 2 }, new int[] { first.MovieID, second.MovieID });
+	}
+
+	[Fact]
+	public void LinkRowsPointAtTheMovieWhoseSetHoldsThem()
+	{
+		Program.DataContext = new MovieDataContext();
+		Movie movie = new Movie();
+		Movie other = new Movie();
+		MovieCategory row = new MovieCategory();
+		MovieCategory otherRow = new MovieCategory();
+		movie.MovieCategories.Add(row);
+		Assert.Same(movie, row.Movie);
+		movie.MovieCategories.Remove(row);
+		Assert.Null(row.Movie);
+		movie.MovieCategories.Add(row);
+		other.MovieCategories.Add(otherRow);
+		movie.MovieCategories = other.MovieCategories;
+		Assert.Null(row.Movie);
+		Assert.Same(movie, otherRow.Movie);
+		Assert.Equal(new MovieCategory[] { otherRow }, movie.MovieCategories);
+	}
+
+	[Fact]
+	public void CategoriesAddedToAStoredMovieAreListedAfterSubmitChanges()
+	{
+		Program.DataContext = new MovieDataContext();
+		Movie movie = new Movie();
+		Category first = new Category();
+		Category second = new Category();
+		Program.DataContext.Movies.Add(movie);
+		Program.DataContext.Categories.Add(first);
+		Program.DataContext.Categories.Add(second);
+		Program.DataContext.SubmitChanges();
+		movie.Categories.Add(first);
+		movie.Categories.Add(second);
+		Program.DataContext.SubmitChanges();
+		Assert.Equal(new Category[] { first, second }, movie.Categories);
+	}
+}
