@@ -1,4 +1,3 @@
-
 namespace LINQRelations
 {
 	/// <summary>
