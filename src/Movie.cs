@@ -334,17 +334,14 @@ namespace LINQRelations
                 categories = new EntitySet<Category>(new Notification<Category>(onAddCategory), new Notification<Category>(onRemoveCategory)); 
 
                 // Categories are reached through the MovieCategory link table, filtered by this
-                // movie's current MovieID. The query runs against Program.DataContext only when
-                // the loop below enumerates it.
+                // movie's current MovieID. SetSource runs the query against Program.DataContext and
+                // loads its rows without the add notification, so reading queues no link rows.
                 IQueryable<Category> query = from c in Program.DataContext.Categories
                        join mc in Program.DataContext.MovieCategories on c.CategoryID equals mc.CategoryID
                        where mc.MovieID == MovieID
                        select c;
 
-                foreach (Category category in query)
-                {
-                    categories.Add(category);
-                }
+                categories.SetSource(query);
 
                 return categories;
             }

@@ -81,6 +81,11 @@ namespace System.Data.DLinq
 			}
 		}
 
+		public void SetSource(IEnumerable<T> source)
+		{
+			this._Entities = new List<T>(source);
+		}
+
 		public IEnumerator<T> GetEnumerator()
 		{
 			return this._Entities.GetEnumerator();

@@ -74,4 +74,28 @@ public class MovieTests
 		Program.DataContext.SubmitChanges();
 		Assert.Equal(new Category[] { first, second }, movie.Categories);
 	}
+
+	[Fact]
+	public void ReadingCategoriesQueuesNoLinkRows()
+	{
+		Program.DataContext = new MovieDataContext();
+		Movie movie = new Movie();
+		Category first = new Category();
+		Category second = new Category();
+		Program.DataContext.Movies.Add(movie);
+		Program.DataContext.Categories.Add(first);
+		Program.DataContext.Categories.Add(second);
+		Program.DataContext.SubmitChanges();
+		movie.Categories.Add(first);
+		Program.DataContext.SubmitChanges();
+		movie.Categories.ToList();
+		movie.Categories.ToList();
+		movie.Categories.Add(second);
+		Program.DataContext.SubmitChanges();
+		Assert.Equal(2, Program.DataContext.MovieCategories.Count());
+		Assert.Equal(new Category[] { first, second }, movie.Categories);
+		movie.Categories.Add(first);
+		Program.DataContext.SubmitChanges();
+		Assert.Equal(2, Program.DataContext.MovieCategories.Count());
+	}
 }
