@@ -350,16 +350,18 @@ namespace LINQRelations
 
         #region Extended Functions
         /// <summary>
-        /// Queues a link row using MovieID as it is right now. For a movie that has not been
-        /// inserted yet, the identity column has not been filled in, so MovieID is still 0 (the int
-        /// default).
+        /// Queues a link row that refers to this movie and the category and takes their IDs from
+        /// them when it is read, so a movie or category that is not stored yet has its generated
+        /// ID in the row once SubmitChanges has run. The row is added to MovieCategories too.
         /// </summary>
         protected void onAddCategory(Category arg)
         {
             MovieCategory mc = new MovieCategory();
             mc.MovieID = MovieID;
             mc.CategoryID = arg.CategoryID;
+            mc.Category = arg;
             Program.DataContext.MovieCategories.Add(mc);
+            this.MovieCategories.Add(mc);
         }
         
         protected void onRemoveCategory(Category arg)

@@ -9,18 +9,19 @@ namespace LINQRelations
 		private int _MovieID;
 		private int _CategoryID;
 		private Movie _Movie;
+		private Category _Category;
 
 		[Column(Storage="_MovieID", DBType="Int NOT NULL", Id=true)]
 		public int MovieID
 		{
-			get { return this._MovieID; }
+			get { return this._Movie != null ? this._Movie.MovieID : this._MovieID; }
 			set { this._MovieID = value; }
 		}
 
 		[Column(Storage="_CategoryID", DBType="Int NOT NULL", Id=true)]
 		public int CategoryID
 		{
-			get { return this._CategoryID; }
+			get { return this._Category != null ? this._Category.CategoryID : this._CategoryID; }
 			set { this._CategoryID = value; }
 		}
 
@@ -29,6 +30,13 @@ namespace LINQRelations
 		{
 			get { return this._Movie; }
 			set { this._Movie = value; }
+		}
+
+		[Association(Name="FK_MovieCategory_Category", Storage="_Category")]
+		public Category Category
+		{
+			get { return this._Category; }
+			set { this._Category = value; }
 		}
 	}
 }

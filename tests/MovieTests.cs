@@ -98,4 +98,24 @@ public class MovieTests
 		Program.DataContext.SubmitChanges();
 		Assert.Equal(2, Program.DataContext.MovieCategories.Count());
 	}
+
+	[Fact]
+	public void CategoriesGivenBeforeTheFirstSubmitChangesKeepTheirGeneratedIDs()
+	{
+		Program.DataContext = new MovieDataContext();
+		Category stored = new Category();
+		Program.DataContext.Categories.Add(new Category());
+		Program.DataContext.Categories.Add(stored);
+		Program.DataContext.SubmitChanges();
+		Movie movie = new Movie();
+		Category added = new Category();
+		Program.DataContext.Movies.Add(movie);
+		Program.DataContext.Categories.Add(added);
+		movie.Categories.Add(stored);
+		movie.Categories.Add(added);
+		Program.DataContext.SubmitChanges();
+		Assert.Equal(new int[] { 2, 3 }, movie.Categories.Select(c => c.CategoryID));
+		Assert.Equal(new Movie[] { movie, movie }, movie.MovieCategories.Select(mc => mc.Movie));
+		Assert.Equal(new int[] { 2, 3 }, movie.MovieCategories.Select(mc => mc.CategoryID));
+	}
 }
