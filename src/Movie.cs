@@ -364,9 +364,21 @@ namespace LINQRelations
             this.MovieCategories.Add(mc);
         }
         
+        /// <summary>
+        /// Queues the deletion of this movie's link rows for the category and takes them out of
+        /// MovieCategories. Rows of other movies stay.
+        /// </summary>
         protected void onRemoveCategory(Category arg)
         {
-            
+            IQueryable<MovieCategory> query = from mc in Program.DataContext.MovieCategories
+                       where mc.MovieID == this.MovieID && mc.CategoryID == arg.CategoryID
+                       select mc;
+
+            foreach (MovieCategory mc in query)
+            {
+                Program.DataContext.MovieCategories.Remove(mc);
+                this.MovieCategories.Remove(mc);
+            }
         }
         #endregion
     }

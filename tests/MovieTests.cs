@@ -118,4 +118,32 @@ public class MovieTests
 		Assert.Equal(new Movie[] { movie, movie }, movie.MovieCategories.Select(mc => mc.Movie));
 		Assert.Equal(new int[] { 2, 3 }, movie.MovieCategories.Select(mc => mc.CategoryID));
 	}
+
+	[Fact]
+	public void RemovingACategoryDeletesOnlyThatMoviesLinkRow()
+	{
+		Program.DataContext = new MovieDataContext();
+		Movie first = new Movie();
+		Movie second = new Movie();
+		Category shared = new Category();
+		Category other = new Category();
+		Category unused = new Category();
+		Program.DataContext.Movies.Add(first);
+		Program.DataContext.Movies.Add(second);
+		Program.DataContext.Categories.Add(shared);
+		Program.DataContext.Categories.Add(other);
+		Program.DataContext.Categories.Add(unused);
+		Program.DataContext.SubmitChanges();
+		first.Categories.Add(shared);
+		first.Categories.Add(other);
+		second.Categories.Add(shared);
+		Program.DataContext.SubmitChanges();
+		first.Categories.Remove(shared);
+		first.Categories.Remove(unused);
+		Program.DataContext.SubmitChanges();
+		Assert.Equal(new Category[] { other }, first.Categories);
+		Assert.Equal(new Category[] { shared }, second.Categories);
+		Assert.Equal(2, Program.DataContext.MovieCategories.Count());
+		Assert.Equal(new int[] { other.CategoryID }, first.MovieCategories.Select(mc => mc.CategoryID));
+	}
 }
