@@ -58,17 +58,28 @@ public class MovieTests
 		Assert.Equal(new MovieCategory[] { otherRow }, movie.MovieCategories);
 	}
 
+	// Starts a new Program.DataContext and stores the movies and categories in it.
+	private static void Store(Movie[] movies, params Category[] categories)
+	{
+		Program.DataContext = new MovieDataContext();
+		foreach (Movie movie in movies)
+		{
+			Program.DataContext.Movies.Add(movie);
+		}
+		foreach (Category category in categories)
+		{
+			Program.DataContext.Categories.Add(category);
+		}
+		Program.DataContext.SubmitChanges();
+	}
+
 	[Fact]
 	public void CategoriesAddedToAStoredMovieAreListedAfterSubmitChanges()
 	{
-		Program.DataContext = new MovieDataContext();
 		Movie movie = new Movie();
 		Category first = new Category();
 		Category second = new Category();
-		Program.DataContext.Movies.Add(movie);
-		Program.DataContext.Categories.Add(first);
-		Program.DataContext.Categories.Add(second);
-		Program.DataContext.SubmitChanges();
+		Store(new Movie[] { movie }, first, second);
 		movie.Categories.Add(first);
 		movie.Categories.Add(second);
 		Program.DataContext.SubmitChanges();
@@ -78,14 +89,10 @@ public class MovieTests
 	[Fact]
 	public void ReadingCategoriesQueuesNoLinkRows()
 	{
-		Program.DataContext = new MovieDataContext();
 		Movie movie = new Movie();
 		Category first = new Category();
 		Category second = new Category();
-		Program.DataContext.Movies.Add(movie);
-		Program.DataContext.Categories.Add(first);
-		Program.DataContext.Categories.Add(second);
-		Program.DataContext.SubmitChanges();
+		Store(new Movie[] { movie }, first, second);
 		movie.Categories.Add(first);
 		Program.DataContext.SubmitChanges();
 		movie.Categories.ToList();
@@ -102,11 +109,8 @@ public class MovieTests
 	[Fact]
 	public void CategoriesGivenBeforeTheFirstSubmitChangesKeepTheirGeneratedIDs()
 	{
-		Program.DataContext = new MovieDataContext();
 		Category stored = new Category();
-		Program.DataContext.Categories.Add(new Category());
-		Program.DataContext.Categories.Add(stored);
-		Program.DataContext.SubmitChanges();
+		Store(new Movie[0], new Category(), stored);
 		Movie movie = new Movie();
 		Category added = new Category();
 		Program.DataContext.Movies.Add(movie);
@@ -122,18 +126,12 @@ public class MovieTests
 	[Fact]
 	public void RemovingACategoryDeletesOnlyThatMoviesLinkRow()
 	{
-		Program.DataContext = new MovieDataContext();
 		Movie first = new Movie();
 		Movie second = new Movie();
 		Category shared = new Category();
 		Category other = new Category();
 		Category unused = new Category();
-		Program.DataContext.Movies.Add(first);
-		Program.DataContext.Movies.Add(second);
-		Program.DataContext.Categories.Add(shared);
-		Program.DataContext.Categories.Add(other);
-		Program.DataContext.Categories.Add(unused);
-		Program.DataContext.SubmitChanges();
+		Store(new Movie[] { first, second }, shared, other, unused);
 		first.Categories.Add(shared);
 		first.Categories.Add(other);
 		second.Categories.Add(shared);
