@@ -354,12 +354,12 @@ namespace LINQRelations
         /// them when it is read, so a movie or category that is not stored yet has its generated
         /// ID in the row once SubmitChanges has run. The row is added to MovieCategories too.
         /// </summary>
-        protected void onAddCategory(Category arg)
+        protected void onAddCategory(Category category)
         {
             MovieCategory mc = new MovieCategory();
             mc.MovieID = MovieID;
-            mc.CategoryID = arg.CategoryID;
-            mc.Category = arg;
+            mc.CategoryID = category.CategoryID;
+            mc.Category = category;
             Program.DataContext.MovieCategories.Add(mc);
             this.MovieCategories.Add(mc);
         }
@@ -368,10 +368,10 @@ namespace LINQRelations
         /// Queues the deletion of this movie's link rows for the category and takes them out of
         /// MovieCategories. Rows of other movies stay.
         /// </summary>
-        protected void onRemoveCategory(Category arg)
+        protected void onRemoveCategory(Category category)
         {
             IQueryable<MovieCategory> query = from mc in Program.DataContext.MovieCategories
-                       where mc.MovieID == this.MovieID && mc.CategoryID == arg.CategoryID
+                       where mc.MovieID == this.MovieID && mc.CategoryID == category.CategoryID
                        select mc;
 
             foreach (MovieCategory mc in query)
